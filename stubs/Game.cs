@@ -122,12 +122,14 @@ namespace TaleWorlds.MountAndBlade
             Load(args[0]);
             Hero lord = CreateWorld();
             foreach (bool started in new[] { false, true })
+            {
+                Campaign.Current.GameStarted = started;
                 foreach (Hero hero in new[] { lord, Hero.MainHero })
                 {
-                    Campaign.Current.GameStarted = started;
                     MobileParty party = MobilePartyHelper.SpawnLordPartyInternal(hero, default, 1f, new Settlement());
                     Console.WriteLine($"{party.StringId}: {party.MemberCount} men, aggressiveness {party.Aggressiveness:0.##}");
                 }
+            }
         }
     }
 }
