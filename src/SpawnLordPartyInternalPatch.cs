@@ -20,10 +20,10 @@ namespace PartyFixes
             mobileParty.AddElementToMemberRoster(hero.CharacterObject, 1, true);
             // GameStarted false means initial world setup, so new-game lords get one count and
             // later respawns the other.
-            int num = Campaign.Current.GameStarted ? SubModule.Settings.LordsRespawnWithTroopNumber : SubModule.Settings.NewGameStartLordTroopNumber;
+            int lordTroopNumber = Campaign.Current.GameStarted ? SubModule.Settings.LordsRespawnWithTroopNumber : SubModule.Settings.NewGameStartLordTroopNumber;
             // The player and the player's clan always get zero extra troops; only the hero added
             // above is in the roster.
-            int troopNumber = (hero == Hero.MainHero || hero.Clan == Clan.PlayerClan) ? 0 : num;
+            int troopNumber = (hero == Hero.MainHero || hero.Clan == Clan.PlayerClan) ? 0 : lordTroopNumber;
             TaleWorlds.Localization.TextObject partyName = MobilePartyHelper.GeneratePartyName(hero.CharacterObject);
             mobileParty.InitializeMobileParty(partyName, hero.Clan.DefaultPartyTemplate, position, spawnRadius, 0f, MobileParty.PartyTypeEnum.Lord, troopNumber);
             mobileParty.Party.Owner = hero;
