@@ -32,8 +32,8 @@ namespace PartyFixes
             if (spawnSettlement != null) mobileParty.SetMoveGoToSettlement(spawnSettlement);
             // Valor raises and Mercy lowers aggressiveness: valor 2, mercy 1 gives 0.9 + 0.2 -
             // 0.05 = 1.05.
-            mobileParty.Aggressiveness = 0.9f + 0.1f * (float)hero.GetTraitLevel(DefaultTraits.Valor) - 0.05f * (float)hero.GetTraitLevel(DefaultTraits.Mercy);
-            hero.PassedTimeAtHomeSettlement = (float)((int)(MBRandom.RandomFloat * 100.0));
+            mobileParty.Aggressiveness = 0.9f + 0.1f * hero.GetTraitLevel(DefaultTraits.Valor) - 0.05f * hero.GetTraitLevel(DefaultTraits.Mercy);
+            hero.PassedTimeAtHomeSettlement = (int)(MBRandom.RandomFloat * 100.0);
             if (spawnSettlement != null)
             {
                 mobileParty.Ai.SetAIState(AIState.Idle, null);
